@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class UserLoginDontDestroy : MonoBehaviour {
+
+    public string username;
+
+	void Start () {
+        DontDestroyOnLoad(gameObject);
+	}
+
+}
