@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ProgressPoint : MonoBehaviour
+{
+    public int pointnumber;
+}
