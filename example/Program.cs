@@ -223,7 +223,7 @@ public static class Program
         restart.SetScriptPath = server + "/setscore";
         restart.SlackLink = server + "/slack";
         restart.LoadingWin = Obj("LoadingWin", active: false);
-        Obj("GetUserOldScore").AddComponent<GetUserOldScore>();
+        Obj("GetUserOldScore").AddComponent<GetUserOldScore>().GetScriptPath = server + "/getscore";
         GameObject timer = Obj("Timer");
         timer.AddComponent<Timer>().timerText = timer.AddComponent<Text>();
 

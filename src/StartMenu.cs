@@ -15,6 +15,7 @@ public class StartMenu : MonoBehaviour
         PlayerPrefs.SetFloat("SavePosX", 0);
         PlayerPrefs.SetFloat("SavePosY", 0);
         PlayerPrefs.SetFloat("SavePosZ", 0);
+        GameObject.Find("DontDestroyNickName").GetComponent<UserLoginDontDestroy>().username = CodeText.text;
         StartCoroutine(SetScore());
     }
 
