@@ -94,7 +94,13 @@ public static class Program
                 Console.WriteLine("unknown command " + w[0]);
                 return;
         }
+        // A scene that loads gets one more frame, so that its scripts have started.
+        bool load = SceneManager.pending != null;
         PlayerLoop.Frame(1 / 60f);
+        if (load)
+        {
+            PlayerLoop.Frame(1 / 60f);
+        }
     }
 
     static float Number(string s) => float.Parse(s, CultureInfo.InvariantCulture);

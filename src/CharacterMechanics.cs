@@ -18,6 +18,13 @@ public class CharacterMechanics : MonoBehaviour
         // Uses CharacterCombat's animator so jumps and attacks drive the same Animator.
         ch_animator = GetComponent<CharacterCombat>().PlayerAnimation;
         mContr = GameObject.FindGameObjectWithTag("Joystick").GetComponent<MobileController>();
+        // A position stored by the "prevlevel" trigger places the player there; all zero keeps the
+        // scene's own start.
+        Vector3 savedPosition = new Vector3(PlayerPrefs.GetFloat("SavePosX"), PlayerPrefs.GetFloat("SavePosY"), PlayerPrefs.GetFloat("SavePosZ"));
+        if (savedPosition != Vector3.zero)
+        {
+            transform.position = savedPosition;
+        }
     }
 
     void Update()

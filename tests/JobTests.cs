@@ -242,11 +242,15 @@ public class JobTests
     }
 
     [Fact]
-    public void NextLevelLoadsPart2()
+    public void NextLevelLoadsPart2AndPrevLevelPutsThePlayerInPlanet1AtTheStoredSpot()
     {
         Do("touch Player nextlevel");
         Assert.Equal("planet1-part2", SceneManager.loaded);
-        Assert.NotNull(Obj("Player"));
+        Do("wait 0.1", "touch Player prevlevel", "wait 0.1");
+        Assert.Equal("planet1", SceneManager.loaded);
+        Assert.Equal("(-116.21, -22.05, 19.50)", At("Player").ToString());
+        Do("tap Restart RestartGame planet1", "wait 0.1");
+        Assert.True(At("Player") == Vector3.zero);
     }
 
     [Fact]

@@ -97,7 +97,8 @@ namespace UnityEngine.SceneManagement
         // The host's builder of each scene; an unknown name loads an empty scene.
         public static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
         public static string loaded = "";
-        internal static string pending;
+        // The scene that loads at the end of this frame.
+        public static string pending;
 
         // Loads at the end of the frame.
         public static void LoadScene(string sceneName) => pending = sceneName;
