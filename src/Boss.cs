@@ -98,6 +98,7 @@ public class Boss : MonoBehaviour
             EnemyAudio.Play();
             GetComponent<CapsuleCollider>().enabled = false;
             finalRoom.finalDoor = true;
+            agent.enabled = false;
             Destroy(gameObject, 10);
             isdead = true;
         }
@@ -130,9 +131,9 @@ public class Boss : MonoBehaviour
             // 100 rolls.
             if (Random.Range(0, 100) <= PlayerData.critChance)
             {
-                // Crits start at 25 and normal hits start at 15. The upper ends depend on
-                // PlayerData.PhysDamage.
-                attackDamage = (Random.Range(25, PlayerData.PhysDamage + 25));
+                // Crits start at PlayerData.PhysDamage, where normal hits end, and normal hits
+                // start at 15.
+                attackDamage = (Random.Range(PlayerData.PhysDamage, PlayerData.PhysDamage + 25));
                 DamaageTextPrefabCrit.GetComponent<DestroyEl>().Damage = attackDamage.ToString("f0");
                 Instantiate(DamaageTextPrefabCrit, transform.position, Quaternion.Euler(new Vector3(0, -90, 0)));
             }

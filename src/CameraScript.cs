@@ -30,7 +30,7 @@ public class CameraScript : MonoBehaviour
         else if (currentX < lastX) faceLeft = true;
         lastX = Mathf.RoundToInt(player.position.x);
 
-        if (PlayerData.health > 0)
+        if (CharacterCombat.health > 0)
         {
 
             Vector3 target;

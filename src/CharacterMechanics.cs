@@ -61,7 +61,7 @@ public class CharacterMechanics : MonoBehaviour
 
     private void GamingGravity()
     {
-        if (ch_controller.isGrounded)
+        if (!ch_controller.isGrounded)
         {
             gravityForce -= 10 * Time.deltaTime;
         }

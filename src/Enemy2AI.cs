@@ -105,6 +105,7 @@ public class Enemy2AI : MonoBehaviour
             EnemyAudio.clip = DeathAudio;
             EnemyAudio.Play();
             GetComponent<CapsuleCollider>().enabled = false;
+            agent.enabled = false;
             Destroy(gameObject, 10);
             isdead = true;
         }
@@ -126,7 +127,7 @@ public class Enemy2AI : MonoBehaviour
             // 100 rolls.
             if (Random.Range(0, 100) <= PlayerData.critChance)
             {
-                attackDamage = (Random.Range(25, PlayerData.PhysDamage + 25));
+                attackDamage = (Random.Range(PlayerData.PhysDamage, PlayerData.PhysDamage + 25));
                 // The damage text is set on the prefab before instantiating, so the new copy shows
                 // this value.
                 DamaageTextPrefabCrit.GetComponent<DestroyEl>().Damage = attackDamage.ToString("f0");

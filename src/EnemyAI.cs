@@ -99,6 +99,7 @@ public class EnemyAI : MonoBehaviour
             // Clearing the tag lets tag-based lookups skip this enemy during the 10 s before it is
             // destroyed.
             gameObject.tag = "Untagged";
+            agent.enabled = false;
             Destroy(gameObject, 10);
             isdead = true;
         }

@@ -38,8 +38,12 @@ public class JobTests
         float y = At("Player").y;
         Assert.True(y > 0);
         Assert.Contains("jump", Get<Animator>("Player").triggers);
-        Do("tap Player Jump");
-        Assert.True(At("Player").y < y);
+        Get<Animator>("Player").triggers.Clear();
+        Do("wait 0.2", "tap Player Jump");
+        Assert.True(At("Player").y > y);
+        Assert.DoesNotContain("jump", Get<Animator>("Player").triggers);
+        Do("wait 3");
+        Assert.Equal(0, At("Player").y);
     }
 
     [Fact]
