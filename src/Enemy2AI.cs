@@ -114,10 +114,8 @@ public class Enemy2AI : MonoBehaviour
     void Facetarget()
     {
         Vector3 direction = (target.position - transform.position).normalized;
-        {
-            Quaternion lookRotation = Quaternion.LookRotation(new Vector3(direction.x, 0, direction.z));
-            transform.rotation = Quaternion.Slerp(transform.rotation, lookRotation, Time.deltaTime * 5f);
-        }
+        Quaternion lookRotation = Quaternion.LookRotation(new Vector3(direction.x, 0, direction.z));
+        transform.rotation = Quaternion.Slerp(transform.rotation, lookRotation, Time.deltaTime * 5f);
     }
     private void OnTriggerEnter(Collider other)
     {
