@@ -33,12 +33,10 @@ public class CameraScript : MonoBehaviour
         if (CharacterCombat.health > 0)
         {
 
-            Vector3 target;
-            target = new Vector3(player.position.x + offset.x, player.position.y + offset.y, player.position.z + offset.z);
+            Vector3 target = new Vector3(player.position.x + offset.x, player.position.y + offset.y, player.position.z + offset.z);
             // The lerp factor is damping times deltaTime, e.g. 1.5 * 0.016 ≈ 0.024 of the gap per
             // frame, which gives an eased follow.
-            Vector3 currentPosition = Vector3.Lerp(transform.position, target, damping * Time.deltaTime);
-            transform.position = currentPosition;
+            transform.position = Vector3.Lerp(transform.position, target, damping * Time.deltaTime);
         }
     }
 }

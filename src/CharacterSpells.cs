@@ -33,7 +33,7 @@ public class CharacterSpells : MonoBehaviour
     {
         // timerExplosion drops from 1 to 0 over about 18 seconds, so the cooldown image drains
         // from full to empty.
-        ExplosionCooldown.fillAmount = (timerExplosion / 1);
+        ExplosionCooldown.fillAmount = timerExplosion;
         if (timerExplosion > 0)
         {
             timerExplosion -= (Time.deltaTime / 18);
