@@ -76,9 +76,9 @@ public class Enemy2AI : MonoBehaviour
                     }
                     
                     // Picks one of two attack animations, independently of the sound chosen above.
-                    int d = Random.Range(0, 2);
+                    int randAttack = Random.Range(0, 2);
                     
-                     if(d > 0)
+                     if(randAttack > 0)
                         CharAnim.SetTrigger("attack1");
                     else
                         CharAnim.SetTrigger("attack2");
