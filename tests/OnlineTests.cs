@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Job 1 and job 14 against the score server stand-in, started here on a free port of this machine.
+// The start menu and the scores against the score server stand-in, started here on a free port of this machine.
 public class OnlineTests
 {
     static readonly string server = StartServer();
